@@ -14,9 +14,9 @@ public class ColorToParent : MonoBehaviour
     {
         if (GetComponent<Image>())
         {
-            // GetComponentInParent also checks this object first, so an Image here copies its own
-            // colour.
-            GetComponent<Image>().color = GetComponentInParent<Image>().color;
+            // GetComponentInParent also checks this object first, so the search starts at the
+            // parent.
+            GetComponent<Image>().color = transform.parent.GetComponentInParent<Image>().color;
         }
         if (GetComponent<Text>())
         {

@@ -317,7 +317,7 @@ public class MainMenu_manager : MonoBehaviour
                 
                 break;
             case WinFailStatus.Fail:
-                
+                win = false;
                 if (!Saver.isFirstTime)
                 {
                     Saver.GamesCount++;
@@ -994,6 +994,7 @@ public class MainMenu_manager : MonoBehaviour
         AppsFlyer.trackRichEvent("Начал_бой_в_Онлайн_ПВП", new Dictionary<string, string>());
         Facebook.Unity.FB.LogAppEvent("Начал_бой_в_Онлайн_ПВП");
         Saver.isRandomEnemy = true;
+        Saver.IsStartedPVP = true;
         SceneManager.LoadScene("SideChoiceOnlinePVP");
     }
 

@@ -1,0 +1,4 @@
+public interface IWeighted
+{
+    int probability { get; set; }
+}

@@ -1,0 +1,5 @@
+public enum PointType
+{
+    Coin,
+    Character
+}

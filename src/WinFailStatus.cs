@@ -1,0 +1,10 @@
+/// <summary>
+/// Result a fight leaves in Saver for the main menu to settle.
+/// </summary>
+public enum WinFailStatus
+{
+    Nothing,
+    Win,
+    Fail,
+    Training
+}
