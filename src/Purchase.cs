@@ -99,11 +99,6 @@ public class Purchase : MonoBehaviour, IStoreListener
         controller = storeController;
     }
 
-    public void OnInitializeFailed(InitializationFailureReason error)
-    {
-        Debug.Log("Purchasing failed to initialize: " + error);
-    }
-
     /// <summary>
     /// Called by the store for a paid purchase only.
     /// </summary>

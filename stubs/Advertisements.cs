@@ -22,12 +22,7 @@ namespace UnityEngine.Advertisements
     {
         private static bool initialized;
 
-        public static bool isInitialized
-        {
-            get { return initialized; }
-        }
-
-        public static void Initialize(string gameId, bool testMode = false)
+        public static void Initialize(string gameId, bool testMode)
         {
             initialized = true;
         }
@@ -39,11 +34,7 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            ShowResult result = (initialized && IsReady(placementId)) ? ShowResult.Finished : ShowResult.Failed;
-            if (options != null && options.resultCallback != null)
-            {
-                options.resultCallback(result);
-            }
+            options.resultCallback(initialized ? ShowResult.Finished : ShowResult.Failed);
         }
     }
 }

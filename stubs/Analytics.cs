@@ -11,28 +11,15 @@ using System.Collections.Generic;
 public static class AnalyticsRecorder
 {
     public static readonly List<string> Events = new List<string>();
-
-    internal static void Record(string eventName)
-    {
-        Events.Add(eventName);
-    }
 }
 
-/// <summary>
-/// AppMetrica's reporter. Instance is the single reporter object.
-/// </summary>
 public class AppMetrica
 {
-    private static readonly AppMetrica instance = new AppMetrica();
-
-    public static AppMetrica Instance
-    {
-        get { return instance; }
-    }
+    public static readonly AppMetrica Instance = new AppMetrica();
 
     public void ReportEvent(string message)
     {
-        AnalyticsRecorder.Record(message);
+        AnalyticsRecorder.Events.Add(message);
     }
 }
 
@@ -40,7 +27,7 @@ public static class AppsFlyer
 {
     public static void trackRichEvent(string eventName, Dictionary<string, string> eventValues)
     {
-        AnalyticsRecorder.Record(eventName);
+        AnalyticsRecorder.Events.Add(eventName);
     }
 }
 
@@ -50,12 +37,12 @@ namespace Firebase.Analytics
     {
         public static void LogEvent(string name)
         {
-            AnalyticsRecorder.Record(name);
+            AnalyticsRecorder.Events.Add(name);
         }
 
         public static void LogEvent(string name, string parameterName, int parameterValue)
         {
-            AnalyticsRecorder.Record(name);
+            AnalyticsRecorder.Events.Add(name);
         }
     }
 }
@@ -66,7 +53,7 @@ namespace Facebook.Unity
     {
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
         {
-            AnalyticsRecorder.Record(logEvent);
+            AnalyticsRecorder.Events.Add(logEvent);
         }
     }
 }

@@ -19,33 +19,18 @@ namespace UnityEngine.Purchasing
     public enum ProductType
     {
         Consumable,
-        NonConsumable,
-        Subscription
-    }
-
-    public enum InitializationFailureReason
-    {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        NonConsumable
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
         ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public interface IExtensionProvider
@@ -63,8 +48,6 @@ namespace UnityEngine.Purchasing
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
 
-        void OnInitializeFailed(InitializationFailureReason error);
-
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
 
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
@@ -72,83 +55,53 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type)
-        {
-            this.id = id;
-            this.type = type;
-        }
-
-        public string id { get; private set; }
-
-        public ProductType type { get; private set; }
+        public string id { get; internal set; }
     }
 
     public class ProductMetadata
     {
-        internal ProductMetadata(string localizedPriceString)
+        // The stand-in knows no price.
+        public string localizedPriceString
         {
-            this.localizedPriceString = localizedPriceString;
+            get { return string.Empty; }
         }
-
-        public string localizedPriceString { get; private set; }
     }
 
     public class Product
     {
-        internal Product(ProductDefinition definition, ProductMetadata metadata)
-        {
-            this.definition = definition;
-            this.metadata = metadata;
-        }
+        public ProductDefinition definition { get; } = new ProductDefinition();
 
-        public ProductDefinition definition { get; private set; }
-
-        public ProductMetadata metadata { get; private set; }
+        public ProductMetadata metadata { get; } = new ProductMetadata();
     }
 
     public class ProductCollection
     {
-        private readonly Dictionary<string, Product> byId = new Dictionary<string, Product>();
-
-        internal void Add(Product product)
-        {
-            byId[product.definition.id] = product;
-        }
+        internal readonly Dictionary<string, Product> byId = new Dictionary<string, Product>();
 
         public Product WithID(string id)
         {
             Product product;
-            if (id != null && byId.TryGetValue(id, out product))
-            {
-                return product;
-            }
-            return null;
+            byId.TryGetValue(id, out product);
+            return product;
         }
     }
 
     public class PurchaseEventArgs
     {
-        public PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
-        public Product purchasedProduct { get; private set; }
+        public Product purchasedProduct { get; internal set; }
     }
 
     public class StandardPurchasingModule
     {
-        private static readonly StandardPurchasingModule instance = new StandardPurchasingModule();
-
         public static StandardPurchasingModule Instance()
         {
-            return instance;
+            return new StandardPurchasingModule();
         }
     }
 
     public class ConfigurationBuilder
     {
-        internal readonly List<ProductDefinition> definitions = new List<ProductDefinition>();
+        internal readonly ProductCollection products = new ProductCollection();
 
         public static ConfigurationBuilder Instance(StandardPurchasingModule module)
         {
@@ -157,8 +110,9 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            definitions.RemoveAll(d => d.id == id);
-            definitions.Add(new ProductDefinition(id, type));
+            Product product = new Product();
+            product.definition.id = id;
+            products.byId[id] = product;
             return this;
         }
     }
@@ -167,45 +121,25 @@ namespace UnityEngine.Purchasing
     {
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            ProductCollection products = new ProductCollection();
-            foreach (ProductDefinition definition in builder.definitions)
-            {
-                // The stand-in knows no price.
-                products.Add(new Product(definition, new ProductMetadata(string.Empty)));
-            }
-            listener.OnInitialized(new StoreController(listener, products), new ExtensionProvider());
-        }
-
-        private class ExtensionProvider : IExtensionProvider
-        {
+            listener.OnInitialized(new StoreController { listener = listener, products = builder.products }, null);
         }
 
         private class StoreController : IStoreController
         {
-            private readonly IStoreListener listener;
-            private readonly ProductCollection productCollection;
+            internal IStoreListener listener;
 
-            public StoreController(IStoreListener listener, ProductCollection products)
-            {
-                this.listener = listener;
-                productCollection = products;
-            }
-
-            public ProductCollection products
-            {
-                get { return productCollection; }
-            }
+            public ProductCollection products { get; internal set; }
 
             public void InitiatePurchase(string productId)
             {
-                Product product = productCollection.WithID(productId);
+                Product product = products.WithID(productId);
                 if (product == null)
                 {
                     listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable);
                 }
                 else if (TestStore.PurchasesPayForTests)
                 {
-                    listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
                 }
                 else
                 {

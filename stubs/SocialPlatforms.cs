@@ -12,10 +12,7 @@ namespace UnityEngine
 {
     public static class Social
     {
-        public static ILocalUser localUser
-        {
-            get { return LocalUser.Shared; }
-        }
+        public static readonly ILocalUser localUser = new LocalUser();
     }
 }
 
@@ -31,24 +28,14 @@ namespace UnityEngine.SocialPlatforms
     /// <summary>
     /// The device's player. Not signed in until Authenticate, which succeeds at once.
     /// </summary>
-    public class LocalUser : ILocalUser
+    internal class LocalUser : ILocalUser
     {
-        internal static readonly LocalUser Shared = new LocalUser();
-
-        private bool signedIn;
-
-        public bool authenticated
-        {
-            get { return signedIn; }
-        }
+        public bool authenticated { get; private set; }
 
         public void Authenticate(Action<bool> callback)
         {
-            signedIn = true;
-            if (callback != null)
-            {
-                callback(true);
-            }
+            authenticated = true;
+            callback(true);
         }
     }
 }
@@ -57,121 +44,49 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform
     {
-        private static readonly PlayGamesPlatform instance = new PlayGamesPlatform();
-
-        private readonly ISavedGameClient savedGameClient = new InMemorySavedGameClient();
-
-        public static PlayGamesPlatform Instance
-        {
-            get { return instance; }
-        }
+        public static readonly PlayGamesPlatform Instance = new PlayGamesPlatform();
 
         public ILocalUser localUser
         {
-            get { return LocalUser.Shared; }
+            get { return UnityEngine.Social.localUser; }
         }
 
-        public ISavedGameClient SavedGame
-        {
-            get { return savedGameClient; }
-        }
+        public readonly ISavedGameClient SavedGame = new SavedGameClient();
     }
 
     /// <summary>
-    /// Keeps the saved games in memory. Opening needs a signed-in user; commit and read need
-    /// metadata that is still open (a commit closes it, as the real client does).
+    /// Keeps the saved games in memory. Opening needs a signed-in user.
     /// </summary>
-    internal class InMemorySavedGameClient : ISavedGameClient
+    internal class SavedGameClient : ISavedGameClient
     {
         private readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
 
         public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> completedCallback)
         {
-            if (completedCallback == null)
+            if (UnityEngine.Social.localUser.authenticated)
             {
-                return;
+                completedCallback(SavedGameRequestStatus.Success, new SavedGameMetadata(filename));
             }
-            if (!LocalUser.Shared.authenticated)
+            else
             {
                 completedCallback(SavedGameRequestStatus.AuthenticationError, null);
-                return;
             }
-            if (string.IsNullOrEmpty(filename))
-            {
-                completedCallback(SavedGameRequestStatus.BadInputError, null);
-                return;
-            }
-            completedCallback(SavedGameRequestStatus.Success, new SavedGameMetadata(filename, true));
         }
 
         public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            SavedGameMetadata open = metadata as SavedGameMetadata;
-            if (open == null || !open.IsOpen || updatedBinaryData == null)
-            {
-                if (callback != null)
-                {
-                    callback(SavedGameRequestStatus.BadInputError, null);
-                }
-                return;
-            }
-            files[open.Filename] = (byte[])updatedBinaryData.Clone();
-            open.Close();
-            if (callback != null)
-            {
-                callback(SavedGameRequestStatus.Success, new SavedGameMetadata(open.Filename, false));
-            }
-        }
-
-        public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
-        {
-            if (completedCallback == null)
-            {
-                return;
-            }
-            SavedGameMetadata open = metadata as SavedGameMetadata;
-            if (open == null || !open.IsOpen)
-            {
-                completedCallback(SavedGameRequestStatus.BadInputError, null);
-                return;
-            }
-            byte[] data;
-            if (files.TryGetValue(open.Filename, out data))
-            {
-                completedCallback(SavedGameRequestStatus.Success, (byte[])data.Clone());
-            }
-            else
-            {
-                // A file that was never written reads as empty, as a fresh saved game does.
-                completedCallback(SavedGameRequestStatus.Success, new byte[0]);
-            }
+            files[((SavedGameMetadata)metadata).filename] = updatedBinaryData;
+            callback(SavedGameRequestStatus.Success, metadata);
         }
     }
 
     internal class SavedGameMetadata : ISavedGameMetadata
     {
-        private readonly string filename;
-        private bool isOpen;
+        internal readonly string filename;
 
-        public SavedGameMetadata(string filename, bool isOpen)
+        internal SavedGameMetadata(string filename)
         {
             this.filename = filename;
-            this.isOpen = isOpen;
-        }
-
-        public string Filename
-        {
-            get { return filename; }
-        }
-
-        public bool IsOpen
-        {
-            get { return isOpen; }
-        }
-
-        public void Close()
-        {
-            isOpen = false;
         }
     }
 }
@@ -180,31 +95,22 @@ namespace GooglePlayGames.BasicApi.SavedGame
 {
     public enum DataSource
     {
-        ReadCacheOrNetwork,
-        ReadNetworkOnly
+        ReadCacheOrNetwork
     }
 
     public enum ConflictResolutionStrategy
     {
-        UseLongestPlaytime,
-        UseOriginal,
-        UseUnmerged
+        UseLongestPlaytime
     }
 
     public enum SavedGameRequestStatus
     {
         Success,
-        TimeoutError,
-        InternalError,
-        AuthenticationError,
-        BadInputError
+        AuthenticationError
     }
 
     public interface ISavedGameMetadata
     {
-        string Filename { get; }
-
-        bool IsOpen { get; }
     }
 
     public interface ISavedGameClient
@@ -212,8 +118,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
         void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> completedCallback);
 
         void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
-
-        void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
     }
 
     /// <summary>
