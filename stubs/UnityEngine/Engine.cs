@@ -29,7 +29,6 @@ namespace UnityEngine
         {
             DestroyDue();
             SceneManager.LoadPending();
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.now += Time.deltaTime;
             Time.frameCount++;
@@ -64,7 +63,6 @@ namespace UnityEngine
             Time.now = 0;
             Time.frameCount = 0;
             Time.deltaTime = 0;
-            Time.unscaledDeltaTime = 0;
             Time.timeScale = 1;
         }
 
@@ -249,7 +247,6 @@ namespace UnityEngine
 
         public static float deltaTime { get; internal set; }
 
-        public static float unscaledDeltaTime { get; internal set; }
 
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
