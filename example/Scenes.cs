@@ -177,9 +177,7 @@ public static class Scenes
         hotSeat.WinsNeeded = 1;
         menu.UnlockableModes = new List<UnlockModeForWins> { online, hotSeat };
 
-        Set(menu, "LangImage", Add<Image>("LangImage", canvas));
         menu.gpsLogIn = Add<GpsLogIn>("GpsLogIn", canvas);
-        menu.BattleInfoPrefab = Child("BattleInfoPrefab", prefabs);
         menu.surprize = surprize;
         Fill(menu);
 

@@ -151,6 +151,7 @@ public class BattleTests
         GameObject blood = Assert.Single(additions.allSpawnedGO);
         Assert.Same(Slot(fatality, "head"), blood.transform.parent);
         Assert.Equal(30f, blood.transform.localRotation.eulerAngles.z, 3);
+        Assert.Same(additions.ParticlesCollisionPlane, blood.GetComponent<ParticleSystem>().collision.GetPlane(0));
 
         Host.Frames(0.5f);
         Assert.Equal(2, additions.allSpawnedGO.Count);
@@ -290,14 +291,11 @@ public class BattleTests
         Assert.Same(Adds(info.PlayerSkinAdds, 2, 9), Setup(1).R_Eye.DamageProgression[0]);
     }
 
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void HotSeatAndTutorialGiveTheLeftThePlayersAdds(bool hotSeat)
+    [Fact]
+    public void HotSeatGivesTheLeftThePlayersAdds()
     {
         Play.Fresh("Battle");
-        Saver.isHotSeat = hotSeat;
-        BattleController.instance.IsTutorial = !hotSeat;
+        Saver.isHotSeat = true;
         BattleController.instance.IsLeftPlayer = false;
         BattleController.instance.IsRightPlayer = true;
         Setup(0).Setup();

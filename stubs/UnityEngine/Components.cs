@@ -57,7 +57,6 @@ namespace UnityEngine
 
     public class FixedJoint2D : Behaviour
     {
-        public Rigidbody2D connectedBody { get; set; }
     }
 
     public class ParticleSystem : Component
@@ -88,19 +87,9 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
 
-        public float volume { get; set; } = 1f;
-
-        public bool isPlaying { get; private set; }
-
-        public void Play()
-        {
-            played.Add(clip);
-            isPlaying = true;
-        }
+        public void Play() => played.Add(clip);
 
         public void PlayOneShot(AudioClip clip) => played.Add(clip);
-
-        public void Stop() => isPlaying = false;
     }
 
     public class Animator : Behaviour

@@ -214,8 +214,6 @@ namespace UnityEngine
         // Math.Round rounds halves to even, as Unity's does.
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int value) => Math.Abs(value);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
         // Gradient noise on a unit grid, smooth and deterministic, mapped into 0..1.
