@@ -326,10 +326,11 @@ public static class Scenes
     {
         Transform prefabs = Prefabs(root);
         Transform managers = Managers(root);
-        BoxerSpriteInfo spriteInfo = Add<BoxerSpriteInfo>("BoxerSpriteInfo", managers);
+        // The objects kept across loads (DontDestroyOnLoad) are roots of the scene.
+        BoxerSpriteInfo spriteInfo = Add<BoxerSpriteInfo>("BoxerSpriteInfo", null);
         spriteInfo.L_SkinNumber = 1;
         spriteInfo.R_SkinNumber = 2;
-        Add<BattleInfo>("BattleInfo", managers);
+        Add<BattleInfo>("BattleInfo", null);
         TestingBundlesLoader loader = Add<TestingBundlesLoader>("TestingBundlesLoader", managers);
         loader.playerSkin = 1;
         loader.enemySkin = 2;
@@ -338,7 +339,7 @@ public static class Scenes
         battle.IsLeftPlayer = true;
         battle.LeftBoxer = Boxer("LeftBoxer", 1, root, false);
         battle.RightBoxer = Boxer("RightBoxer", 2, root, true);
-        Add<UIBattle>("UIBattle", root);
+        Add<UIBattle>("UIBattle", null);
 
         PauseButton pause = Fill(Add<PauseButton>("PauseButton", root));
         pause.PauseMenu.SetActive(false);

@@ -16,6 +16,7 @@ public class BattleInfo : MonoBehaviour
     private void Awake()
     {
         instance = this;
+        DontDestroyOnLoad(gameObject);
     }
 
     /// <summary>

@@ -13,5 +13,6 @@ public class BoxerSpriteInfo : MonoBehaviour
     private void Awake()
     {
         instance = this;
+        DontDestroyOnLoad(gameObject);
     }
 }

@@ -10,5 +10,6 @@ public class UIBattle : MonoBehaviour
     private void Awake()
     {
         instance = this;
+        DontDestroyOnLoad(gameObject);
     }
 }

@@ -128,6 +128,13 @@ public class CarouselTests
         Assert.Equal("Assets/InBundles/avatarSelect/avatar3.png", PopUpBoxer.instance.Avatar.sprite.name);
         Play.Settle();
         Assert.Equal(new List<int> { 0 }, ActiveButtons(selection));
+
+        // Reopened after a load, the carousel sits on the saved fighter and moves on from there.
+        Play.Load("MainMenu");
+        selection = Open();
+        Assert.Equal(-300f, Content(selection).position.x, 1);
+        DragTo(selection, 1);
+        Assert.Equal(2, Saver.baseSkinNum);
     }
 
     [Fact]

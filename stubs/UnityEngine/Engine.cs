@@ -23,11 +23,16 @@ namespace UnityEngine
         private static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        // One frame: destroys asked for between frames, a pending scene load, Start, FixedUpdate,
-        // Update, due Invokes, LateUpdate, then the destroys of the frame.
+        // One frame: destroys asked for between frames, the layout of what changed between frames
+        // (Unity lays canvases out at the end of the frame in which they changed), a pending scene
+        // load, Start, FixedUpdate, Update, due Invokes, LateUpdate, then the destroys of the frame.
         public static void Tick(float deltaTime)
         {
             DestroyDue();
+            foreach (UI.HorizontalLayoutGroup group in Live().OfType<UI.HorizontalLayoutGroup>().Where(g => g.running))
+            {
+                group.Layout();
+            }
             SceneManager.LoadPending();
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.now += Time.deltaTime;
@@ -108,11 +113,22 @@ namespace UnityEngine
             }
         }
 
-        // Exceptions thrown by the script go on to the caller unwrapped.
+        // As in Unity, an exception thrown by the script is logged and the caller goes on.
         internal static void Call(Component target, string name)
         {
-            MethodInfo method = FindMethod(target.GetType(), name);
-            method?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
+            Call(target, FindMethod(target.GetType(), name));
+        }
+
+        private static void Call(Component target, MethodInfo method)
+        {
+            try
+            {
+                method?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         // A parameterless method of that name on the runtime type or a base class, any visibility.
@@ -157,7 +173,7 @@ namespace UnityEngine
                     Debug.LogError("Trying to Invoke method: " + invoke.target.GetType().Name + "." + invoke.method + " couldn't be called.");
                     continue;
                 }
-                method.Invoke(invoke.target, BindingFlags.DoNotWrapExceptions, null, null, null);
+                Call(invoke.target, method);
             }
         }
 

@@ -44,9 +44,14 @@ namespace UnityEngine
 
     public static class Debug
     {
+        // Every error and exception logged, in order, for a host to show.
+        public static readonly List<string> logged = new List<string>();
+
         public static void Log(object message) => Console.WriteLine(message);
 
-        public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
+        public static void LogError(object message) => logged.Add(message.ToString());
+
+        public static void LogException(Exception exception) => logged.Add(exception.GetType().Name + ": " + exception.Message);
     }
 
     public struct LayerMask
