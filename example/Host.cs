@@ -19,6 +19,15 @@ public static class Host
     public const float FrameTime = 0.02f;
     public const float SettleTime = 5f;
 
+    // The grants that Purchase.ProcessPurchase hands a paid product to: no typed line calls them.
+    private static readonly string[] PaidGrants = { "BuyHero", "BuyGold", "BuyNoADs", "BuyAllChars", "BuyLadiesPack", "BuySpec", "BuyStarterPack", "OpenLootBox" };
+
+    // The key under which a snapshot keeps the saved values.
+    private static readonly object Saved = new object();
+
+    // The scene as Scenes built it, taken just before its root was activated.
+    private static Dictionary<object, Dictionary<string, string>> built;
+
     public static void Start(string scene)
     {
         Scenes.Register();
@@ -79,7 +88,9 @@ public static class Host
     }
 
     /// <summary>
-    /// Runs one typed line and returns the report.
+    /// Runs one typed line and returns the report: after each frame the objects, saved values and
+    /// opened addresses are compared with the frame before (with a scene load, with the scene as
+    /// Scenes built it), changes after the first frame stamped with their time within the line.
     /// </summary>
     public static string Run(string line)
     {
@@ -88,14 +99,48 @@ public static class Host
         {
             return string.Empty;
         }
-        string scene = SceneManager.GetActiveScene().name;
-        Dictionary<GameObject, bool> active = ActiveStates();
-        Dictionary<Text, string> texts = Texts();
+        if (words[0] == "show")
+        {
+            return Show(line.Trim().Substring(4).Trim());
+        }
+        Dictionary<object, Dictionary<string, string>> before = Snapshot();
+        int opened = Application.openedURLs.Count;
+        bool loaded = false;
+        built = null;
+        Debug.logged.Clear();
         StringBuilder report = new StringBuilder();
+        StringBuilder changes = new StringBuilder();
         try
         {
             Do(words);
-            Frames(words[0] == "wait" ? Parse(words[1]) : SettleTime);
+            float first = 0;
+            float seconds = words[0] == "wait" ? Parse(words[1]) : SettleTime;
+            for (float time = 0; time < seconds; time += FrameTime)
+            {
+                string scene = SceneManager.GetActiveScene().name;
+                Engine.Tick(FrameTime);
+                first = time == 0 ? Time.time : first;
+                string stamp = time == 0 ? string.Empty : " (" + (Time.time - first).ToString("0.00", CultureInfo.InvariantCulture) + "s)";
+                if (built != null)
+                {
+                    // What was not in the old scene's root (saved values, objects kept across
+                    // loads) is still compared with the frame before.
+                    foreach (KeyValuePair<object, Dictionary<string, string>> pair in before.Where(p => p.Key == Saved || p.Value["path"].Split('/')[0] != scene))
+                    {
+                        built.TryAdd(pair.Key, pair.Value);
+                    }
+                    before = built;
+                    built = null;
+                    loaded = true;
+                }
+                Dictionary<object, Dictionary<string, string>> after = Snapshot();
+                Compare(before, after, stamp, changes);
+                before = after;
+                for (; opened < Application.openedURLs.Count; opened++)
+                {
+                    changes.AppendLine("  opened " + Application.openedURLs[opened] + stamp);
+                }
+            }
         }
         catch (Exception e)
         {
@@ -104,24 +149,179 @@ public static class Host
 
         string newScene = SceneManager.GetActiveScene().name;
         report.AppendLine("scene " + newScene + ", money " + Saver.money);
-        if (newScene != scene || active.Keys.All(o => o == null))
+        if (loaded)
         {
             report.Append(Scenes.IsBuilt(newScene) ? ListComponents() : "  (" + newScene + " requested; not part of these sources)\n");
-            return report.ToString();
         }
-        foreach (KeyValuePair<GameObject, bool> pair in active.Where(p => p.Key != null && p.Key.activeSelf != p.Value))
+        report.Append(changes);
+        foreach (string error in Debug.logged.Distinct())
         {
-            report.AppendLine((pair.Key.activeSelf ? "  on:  " : "  off: ") + Path(pair.Key.transform));
-        }
-        foreach (KeyValuePair<Text, string> pair in Texts())
-        {
-            string old;
-            if (texts.TryGetValue(pair.Key, out old) ? old != pair.Value : !string.IsNullOrEmpty(pair.Value))
-            {
-                report.AppendLine("  text " + Path(pair.Key.transform) + ": " + pair.Value);
-            }
+            report.AppendLine("  logged: " + error);
         }
         return report.ToString();
+    }
+
+    /// <summary>
+    /// Called by Scenes with a new scene built, just before its root is activated.
+    /// </summary>
+    public static void SceneBuilt(GameObject root)
+    {
+        built = Snapshot();
+        built.Remove(Saved);
+        if (root != null)
+        {
+            built[root]["on"] = bool.TrueString;
+        }
+    }
+
+    /// <summary>
+    /// What each live object shows (by object), and the saved values (under Saved).
+    /// </summary>
+    private static Dictionary<object, Dictionary<string, string>> Snapshot()
+    {
+        Dictionary<object, Dictionary<string, string>> snapshot = new Dictionary<object, Dictionary<string, string>>(ReferenceEqualityComparer.Instance);
+        foreach (Transform transform in Object.FindObjectsOfType(typeof(Transform), true).Cast<Transform>().Where(t => !InPrefabs(t)))
+        {
+            GameObject gameObject = transform.gameObject;
+            Dictionary<string, string> state = new Dictionary<string, string>
+            {
+                { "path", Path(transform) }, { "on", gameObject.activeSelf.ToString() }, { "layer", LayerMask.LayerToName(gameObject.layer) }
+            };
+            foreach (Component component in gameObject.GetComponents<Component>())
+            {
+                string type = component.GetType().Name;
+                if (component is Behaviour behaviour)
+                {
+                    state["enabled " + type] = behaviour.enabled.ToString();
+                }
+                if (component is Renderer renderer)
+                {
+                    state["enabled " + type] = renderer.enabled.ToString();
+                    state["material"] = Describe(renderer.material, false);
+                }
+                if (component is Graphic graphic)
+                {
+                    state["colour"] = graphic.color.ToString();
+                }
+                if (component is Text text)
+                {
+                    state["text"] = text.text;
+                }
+                if (component is Image image)
+                {
+                    state["sprite"] = Describe(image.sprite, false);
+                }
+                if (component is SpriteRenderer spriteRenderer)
+                {
+                    state["sprite"] = Describe(spriteRenderer.sprite, false);
+                    state["colour"] = spriteRenderer.color.ToString();
+                }
+                if (component is Rigidbody2D body)
+                {
+                    state["body"] = body.bodyType.ToString();
+                }
+            }
+            snapshot[gameObject] = state;
+        }
+        snapshot[Saved] = PlayerPrefs.saved.ToDictionary(p => p.Key, p => Convert.ToString(p.Value, CultureInfo.InvariantCulture));
+        return snapshot;
+    }
+
+    /// <summary>
+    /// One line a changed value; made and destroyed objects by path, the top of each hierarchy
+    /// only, many of one path counted on one line.
+    /// </summary>
+    private static void Compare(Dictionary<object, Dictionary<string, string>> before, Dictionary<object, Dictionary<string, string>> after, string stamp, StringBuilder changes)
+    {
+        foreach (KeyValuePair<object, Dictionary<string, string>> pair in after.Where(p => before.ContainsKey(p.Key)))
+        {
+            Dictionary<string, string> old = before[pair.Key];
+            foreach (string key in pair.Value.Keys.Union(old.Keys).Where(k => k != "path"))
+            {
+                string was = old.GetValueOrDefault(key);
+                string now = pair.Value.GetValueOrDefault(key) ?? "(gone)";
+                if (was != now && (was != null || now.Length > 0))
+                {
+                    changes.AppendLine(Line(pair.Key, pair.Value, key, now) + stamp);
+                }
+            }
+        }
+        Count("made", after.Where(p => !before.ContainsKey(p.Key)).Select(p => p.Value).ToList(), stamp, changes);
+        Count("destroyed", before.Where(p => !after.ContainsKey(p.Key)).Select(p => p.Value).ToList(), stamp, changes);
+    }
+
+    private static string Line(object owner, Dictionary<string, string> state, string key, string value)
+    {
+        if (owner == Saved)
+        {
+            return "  saved " + key + " " + value;
+        }
+        if (key == "on")
+        {
+            return (value == bool.TrueString ? "  on:  " : "  off: ") + state["path"];
+        }
+        return "  " + key + " " + state["path"] + ": " + value;
+    }
+
+    private static void Count(string what, List<Dictionary<string, string>> states, string stamp, StringBuilder changes)
+    {
+        HashSet<string> paths = new HashSet<string>(states.Select(s => s["path"]));
+        foreach (IGrouping<string, string> group in states.Select(s => s["path"]).Where(p => !p.Contains('/') || !paths.Contains(p.Substring(0, p.LastIndexOf('/')))).GroupBy(p => p))
+        {
+            changes.AppendLine("  " + what + ": " + group.Key + (group.Count() > 1 ? " x" + group.Count() : string.Empty) + stamp);
+        }
+    }
+
+    /// <summary>
+    /// One object's state: activity, place, layer, and what each component shows.
+    /// </summary>
+    private static string Show(string path)
+    {
+        Transform transform = Named(path);
+        StringBuilder report = new StringBuilder();
+        report.AppendLine(Path(transform) + (transform.gameObject.activeSelf ? " on" : " off") + ", position " + transform.position + ", rotation " + transform.rotation.eulerAngles
+            + ", scale " + transform.localScale + ", layer " + LayerMask.LayerToName(transform.gameObject.layer));
+        foreach (Component component in transform.gameObject.GetComponents<Component>().Where(c => !(c is Transform)))
+        {
+            report.Append("  " + component.GetType().Name);
+            foreach (MemberInfo member in component.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public))
+            {
+                Type type = (member as PropertyInfo)?.PropertyType ?? (member as FieldInfo)?.FieldType;
+                if (type == typeof(Sprite) || type == typeof(Material) || type == typeof(Color) || member.Name == "enabled" || member.Name == "fontSize")
+                {
+                    object value = member is PropertyInfo property ? property.GetValue(component) : ((FieldInfo)member).GetValue(component);
+                    report.Append(", " + member.Name + " " + Describe(value, true));
+                }
+            }
+            report.AppendLine();
+        }
+        return report.ToString();
+    }
+
+    /// <summary>
+    /// An asset by name ("none" when there is none), a material with the values set on it.
+    /// </summary>
+    private static string Describe(object value, bool values)
+    {
+        if (value is Object asset)
+        {
+            string floats = values && value is Material material ? string.Concat(material.floats.Select(p => " " + p.Key + "=" + p.Value.ToString(CultureInfo.InvariantCulture))) : string.Empty;
+            return asset ? asset.name + floats : "none";
+        }
+        return Convert.ToString(value, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// The live object at that path.
+    /// </summary>
+    private static Transform Named(string path)
+    {
+        Transform found = Object.FindObjectsOfType(typeof(Transform), true).Cast<Transform>().FirstOrDefault(t => Path(t) == path);
+        if (found == null)
+        {
+            throw new ArgumentException("no object " + path);
+        }
+        return found;
     }
 
     private static void Do(string[] words)
@@ -146,6 +346,10 @@ public static class Host
                 return;
         }
         Component target = Target(words[0]);
+        if (target is ShopManager && PaidGrants.Contains(words[1]))
+        {
+            throw new InvalidOperationException("ShopManager." + words[1] + " is refused: only Purchase calls it, for a paid purchase, and the store here answers unpaid");
+        }
         MethodInfo method = target.GetType().GetMethod(words[1], BindingFlags.Instance | BindingFlags.Public);
         if (method == null)
         {
@@ -157,7 +361,7 @@ public static class Host
         {
             if (words.Length > i + 2)
             {
-                args[i] = parameters[i].ParameterType == typeof(int) ? int.Parse(words[i + 2]) : (object)words[i + 2];
+                args[i] = Argument(words[i + 2], parameters[i].ParameterType);
             }
             else
             {
@@ -165,6 +369,19 @@ public static class Host
             }
         }
         method.Invoke(target, args);
+    }
+
+    /// <summary>
+    /// An object path for a Transform or GameObject; a number, bool or text as it reads.
+    /// </summary>
+    private static object Argument(string word, Type type)
+    {
+        if (type == typeof(Transform) || type == typeof(GameObject))
+        {
+            Transform transform = Named(word);
+            return type == typeof(Transform) ? transform : transform.gameObject;
+        }
+        return Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -213,17 +430,5 @@ public static class Host
     private static float Parse(string number)
     {
         return float.Parse(number, CultureInfo.InvariantCulture);
-    }
-
-    private static Dictionary<GameObject, bool> ActiveStates()
-    {
-        return Object.FindObjectsOfType(typeof(Transform), true).Cast<Transform>().Where(t => !InPrefabs(t))
-            .ToDictionary(t => t.gameObject, t => t.gameObject.activeSelf);
-    }
-
-    private static Dictionary<Text, string> Texts()
-    {
-        return Object.FindObjectsOfType(typeof(Text), true).Cast<Text>().Where(t => !InPrefabs(t.transform))
-            .ToDictionary(t => t, t => t.text);
     }
 }

@@ -10,7 +10,7 @@ public static class Program
         Host.Start("MainMenu");
         Console.WriteLine("scene MainMenu, money " + Saver.money);
         Console.Write(Host.ListComponents());
-        Console.WriteLine("commands: <Type>[#n] <Method> [arg] | drag <Type>[#n] <dx> | fight <Win|Fail|Training|Nothing> [dummies] | load <scene> | wait <seconds> | quit");
+        Console.WriteLine("commands: <Type>[#n] <Method> [args] | drag <Type>[#n] <dx> | fight <Win|Fail|Training|Nothing> [dummies] | load <scene> | wait <seconds> | show <object path> | quit");
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {

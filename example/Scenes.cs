@@ -30,6 +30,11 @@ public static class Scenes
 
     public static void Build(string name)
     {
+        if (!IsBuilt(name))
+        {
+            Host.SceneBuilt(null);
+            return;
+        }
         GameObject root = new GameObject(name);
         root.SetActive(false);
         switch (name)
@@ -46,10 +51,8 @@ public static class Scenes
             case "Achievements":
                 BuildAchievements(root.transform);
                 break;
-            default:
-                Object.Destroy(root);
-                return;
         }
+        Host.SceneBuilt(root);
         root.SetActive(true);
     }
 
@@ -314,11 +317,10 @@ public static class Scenes
         Fill(selector);
     }
 
+    // Only what LoadMainScene needs: nothing in these sources fills achievement rows there.
     public static void BuildAchievements(Transform root)
     {
-        Managers(root);
-        AchievementsManager achievements = Add<AchievementsManager>("AchievesPanel", root);
-        achievements.Rows = Many<Text>("Row", 7, achievements.transform);
+        Fill(Add<AudioPlayer>("AudioPlayer", root));
         Add<LoadMainScene>("BackButton", root);
     }
 

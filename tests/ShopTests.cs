@@ -38,6 +38,9 @@ public class ShopTests
 
         StartAll(shop);
         Play.Settle();
+        // A typed line cannot call the grants that only a paid purchase calls.
+        Assert.Contains("is refused", Host.Run("ShopManager BuyGold 5000"));
+        Assert.Contains("is refused", Host.Run("ShopManager BuyStarterPack"));
 
         Assert.Equal(0, Saver.money);
         Assert.Equal(1, Saver.unlockedSkinsCount);

@@ -39,7 +39,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        // The values set on it, for a host to show (not a Unity member).
+        public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public void SetFloat(string name, float value) => floats[name] = value;
 

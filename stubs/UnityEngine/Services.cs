@@ -3,12 +3,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
     public static class PlayerPrefs
     {
         private static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        // Every saved key and its value, for a host to show (not a Unity member).
+        public static IReadOnlyDictionary<string, object> saved => values;
 
         // A key read as another type than it was written gives the default, as in Unity.
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
@@ -64,5 +68,7 @@ namespace UnityEngine
         };
 
         public static int NameToLayer(string layerName) => layers.TryGetValue(layerName, out int layer) ? layer : -1;
+
+        public static string LayerToName(int layer) => layers.FirstOrDefault(pair => pair.Value == layer).Key ?? string.Empty;
     }
 }
