@@ -137,6 +137,20 @@ public class BattleTests
         Assert.Equal("MainMenu", Scene());
     }
 
+    // The host's report: a load against the scene as built, then changes stamped with their time.
+    [Fact]
+    public void TheReportShowsWhatALineDidAndWhen()
+    {
+        Play.Fresh("MainMenu");
+        string report = Host.Run("load Battle");
+        Assert.Contains("  off: Battle/RightBoxer/YourSide\n", report);
+        Assert.Contains("  off: Battle/LeftBoxer/YourSide (2.5", report);
+
+        report = Host.Run("FatalityAdditions InitAndStart");
+        Assert.Contains("  made: Battle/FatalityAnimationController/FatalityAnimator/head/BloodEffect(Clone) (0.50s)", report);
+        Assert.Contains("  destroyed: Battle/FatalityAnimationController/FatalityAnimator/head/BloodEffect(Clone) (1.5", report);
+    }
+
     // J19
     [Fact]
     public void FatalityEffectsAppearOnTheirPartsInTimeAndGo()
