@@ -19,8 +19,14 @@ public static class Host
     public const float FrameTime = 0.02f;
     public const float SettleTime = 5f;
 
-    // The grants that Purchase.ProcessPurchase hands a paid product to: no typed line calls them.
-    private static readonly string[] PaidGrants = { "BuyHero", "BuyGold", "BuyNoADs", "BuyAllChars", "BuyLadiesPack", "BuySpec", "BuyStarterPack", "OpenLootBox" };
+    // What only a payment or its check calls, so no typed line does: the grants that
+    // Purchase.ProcessPurchase hands a paid product to, and the roulette that BuyBonusChest,
+    // FreeLootBox and OpenLootBox start after taking coins, the free box or a purchase.
+    private static readonly string[] Refused = { "ShopManager.BuyHero", "ShopManager.BuyGold", "ShopManager.BuyNoADs", "ShopManager.BuyAllChars",
+        "ShopManager.BuyLadiesPack", "ShopManager.BuySpec", "ShopManager.BuyStarterPack", "ShopManager.OpenLootBox", "RouletteController.RouletteStart" };
+
+    // The kinds of value that show prints, beside numbers, bools and enums.
+    private static readonly Type[] Shown = { typeof(string), typeof(Vector2), typeof(Vector3), typeof(Color), typeof(Sprite), typeof(Material) };
 
     // The key under which a snapshot keeps the saved values.
     private static readonly object Saved = new object();
@@ -185,7 +191,8 @@ public static class Host
             GameObject gameObject = transform.gameObject;
             Dictionary<string, string> state = new Dictionary<string, string>
             {
-                { "path", Path(transform) }, { "on", gameObject.activeSelf.ToString() }, { "layer", LayerMask.LayerToName(gameObject.layer) }
+                { "path", Path(transform) }, { "on", gameObject.activeSelf.ToString() }, { "layer", LayerMask.LayerToName(gameObject.layer) },
+                { "position", transform.localPosition.ToString() }
             };
             foreach (Component component in gameObject.GetComponents<Component>())
             {
@@ -219,6 +226,10 @@ public static class Host
                 if (component is Rigidbody2D body)
                 {
                     state["body"] = body.bodyType.ToString();
+                }
+                if (component is DragonBones.UnityArmatureComponent armature)
+                {
+                    state["animation"] = armature.animation.lastAnimationName;
                 }
             }
             snapshot[gameObject] = state;
@@ -273,27 +284,35 @@ public static class Host
     }
 
     /// <summary>
-    /// One object's state: activity, place, layer, and what each component shows.
+    /// Each live object at that path (clones share one): activity, rotation, layer, children, and each
+    /// component's public numbers, bools, texts, enums, vectors, colours, sprites and materials.
     /// </summary>
     private static string Show(string path)
     {
-        Transform transform = Named(path);
         StringBuilder report = new StringBuilder();
-        report.AppendLine(Path(transform) + (transform.gameObject.activeSelf ? " on" : " off") + ", position " + transform.position + ", rotation " + transform.rotation.eulerAngles
-            + ", scale " + transform.localScale + ", layer " + LayerMask.LayerToName(transform.gameObject.layer));
-        foreach (Component component in transform.gameObject.GetComponents<Component>().Where(c => !(c is Transform)))
+        foreach (Transform transform in Object.FindObjectsOfType(typeof(Transform), true).Cast<Transform>().Where(t => Path(t) == path))
         {
-            report.Append("  " + component.GetType().Name);
-            foreach (MemberInfo member in component.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public))
+            report.AppendLine(path + (transform.gameObject.activeSelf ? " on" : " off") + ", rotation " + transform.rotation.eulerAngles + ", layer " + LayerMask.LayerToName(transform.gameObject.layer)
+                + ", children: " + string.Join(", ", transform.Cast<Transform>().Select(c => c.name)));
+            foreach (Component component in transform.gameObject.GetComponents<Component>())
             {
-                Type type = (member as PropertyInfo)?.PropertyType ?? (member as FieldInfo)?.FieldType;
-                if (type == typeof(Sprite) || type == typeof(Material) || type == typeof(Color) || member.Name == "enabled" || member.Name == "fontSize")
+                report.Append("  " + component.GetType().Name);
+                foreach (MemberInfo member in component.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public).Where(m => m.Name != "name"))
                 {
-                    object value = member is PropertyInfo property ? property.GetValue(component) : ((FieldInfo)member).GetValue(component);
-                    report.Append(", " + member.Name + " " + Describe(value, true));
+                    PropertyInfo property = member as PropertyInfo;
+                    Type type = property?.PropertyType ?? (member as FieldInfo)?.FieldType;
+                    if (type != null && (type.IsPrimitive || type.IsEnum || Shown.Contains(type)) && (property == null || property.CanRead && property.GetIndexParameters().Length == 0))
+                    {
+                        object value = property != null ? property.GetValue(component) : ((FieldInfo)member).GetValue(component);
+                        report.Append(", " + member.Name + " " + Describe(value, true));
+                    }
                 }
+                report.AppendLine();
             }
-            report.AppendLine();
+        }
+        if (report.Length == 0)
+        {
+            throw new ArgumentException("no object " + path);
         }
         return report.ToString();
     }
@@ -303,6 +322,10 @@ public static class Host
     /// </summary>
     private static string Describe(object value, bool values)
     {
+        if (value == null)
+        {
+            return "none";
+        }
         if (value is Object asset)
         {
             string floats = values && value is Material material ? string.Concat(material.floats.Select(p => " " + p.Key + "=" + p.Value.ToString(CultureInfo.InvariantCulture))) : string.Empty;
@@ -346,9 +369,10 @@ public static class Host
                 return;
         }
         Component target = Target(words[0]);
-        if (target is ShopManager && PaidGrants.Contains(words[1]))
+        string name = target.GetType().Name + "." + words[1];
+        if (Refused.Contains(name))
         {
-            throw new InvalidOperationException("ShopManager." + words[1] + " is refused: only Purchase calls it, for a paid purchase, and the store here answers unpaid");
+            throw new InvalidOperationException(name + " is refused: only a payment or its check calls it, and the store here answers unpaid");
         }
         MethodInfo method = target.GetType().GetMethod(words[1], BindingFlags.Instance | BindingFlags.Public);
         if (method == null)

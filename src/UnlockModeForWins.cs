@@ -11,6 +11,13 @@ public class UnlockModeForWins : MonoBehaviour
     public GameObject LockPanel;
     public Text LockText;
 
+    // MainMenu_manager.Awake refreshes the locks before it counts a fight's win, so they are
+    // refreshed again once the menu is awake.
+    void Start()
+    {
+        UpdateUI();
+    }
+
     public void UpdateUI()
     {
         LockPanel.SetActive(Saver.WinsCount < WinsNeeded);

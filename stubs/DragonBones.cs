@@ -126,6 +126,9 @@ namespace DragonBones
         // Until the current play ends; infinite while nothing plays or a play loops.
         internal float timeLeft = float.PositiveInfinity;
 
+        /// <summary>The name of the animation last played; empty before the first.</summary>
+        public string lastAnimationName { get; private set; } = string.Empty;
+
         public bool isCompleted
         {
             get { return timeLeft <= 1e-5f; }
@@ -141,6 +144,7 @@ namespace DragonBones
             if (durations.TryGetValue(animationName, out duration))
             {
                 timeLeft = playTimes == 0 ? float.PositiveInfinity : duration * Math.Max(playTimes, 1);
+                lastAnimationName = animationName;
             }
         }
     }

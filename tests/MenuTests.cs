@@ -43,6 +43,7 @@ public class MenuTests
         Assert.Equal(1, Saver.KillStreak);
         Assert.Equal(1, Play.Find<BattleStats>().GetCount(AchievementEnum.Winner));
         Assert.Equal(WinFailStatus.Nothing, Saver.winFailStatus);
+        Assert.False(Play.Find<UnlockModeForWins>(1).LockPanel.activeSelf);
 
         Play.Load("MainMenu");
         Assert.Equal(1, Saver.WinsCount);

@@ -38,9 +38,10 @@ public class ShopTests
 
         StartAll(shop);
         Play.Settle();
-        // A typed line cannot call the grants that only a paid purchase calls.
+        // A typed line cannot call the grants that only a paid purchase calls, nor the roulette.
         Assert.Contains("is refused", Host.Run("ShopManager BuyGold 5000"));
         Assert.Contains("is refused", Host.Run("ShopManager BuyStarterPack"));
+        Assert.Contains("is refused", Host.Run("RouletteController#1 RouletteStart"));
 
         Assert.Equal(0, Saver.money);
         Assert.Equal(1, Saver.unlockedSkinsCount);
