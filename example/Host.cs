@@ -107,7 +107,14 @@ public static class Host
         }
         if (words[0] == "show")
         {
-            return Show(line.Trim().Substring(4).Trim());
+            try
+            {
+                return Show(line.Trim().Substring(4).Trim());
+            }
+            catch (ArgumentException e)
+            {
+                return "error: " + e.Message + Environment.NewLine;
+            }
         }
         Dictionary<object, Dictionary<string, string>> before = Snapshot();
         int opened = Application.openedURLs.Count;
@@ -290,7 +297,7 @@ public static class Host
     private static string Show(string path)
     {
         StringBuilder report = new StringBuilder();
-        foreach (Transform transform in Object.FindObjectsOfType(typeof(Transform), true).Cast<Transform>().Where(t => Path(t) == path))
+        foreach (Transform transform in Named(path))
         {
             report.AppendLine(path + (transform.gameObject.activeSelf ? " on" : " off") + ", rotation " + transform.rotation.eulerAngles + ", layer " + LayerMask.LayerToName(transform.gameObject.layer)
                 + ", children: " + string.Join(", ", transform.Cast<Transform>().Select(c => c.name)));
@@ -309,10 +316,6 @@ public static class Host
                 }
                 report.AppendLine();
             }
-        }
-        if (report.Length == 0)
-        {
-            throw new ArgumentException("no object " + path);
         }
         return report.ToString();
     }
@@ -335,12 +338,12 @@ public static class Host
     }
 
     /// <summary>
-    /// The live object at that path.
+    /// The live objects at that path (clones of one prefab share one).
     /// </summary>
-    private static Transform Named(string path)
+    private static List<Transform> Named(string path)
     {
-        Transform found = Object.FindObjectsOfType(typeof(Transform), true).Cast<Transform>().FirstOrDefault(t => Path(t) == path);
-        if (found == null)
+        List<Transform> found = Object.FindObjectsOfType(typeof(Transform), true).Cast<Transform>().Where(t => Path(t) == path).ToList();
+        if (found.Count == 0)
         {
             throw new ArgumentException("no object " + path);
         }
@@ -402,7 +405,7 @@ public static class Host
     {
         if (type == typeof(Transform) || type == typeof(GameObject))
         {
-            Transform transform = Named(word);
+            Transform transform = Named(word)[0];
             return type == typeof(Transform) ? transform : transform.gameObject;
         }
         return Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
