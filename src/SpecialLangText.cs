@@ -431,6 +431,14 @@ public class SpecialLangText : MonoBehaviour
 		{
 			"Swordsman from Poland ",
 			" Move Roach!"
+		},
+		{
+			"Iron Lady",
+			"First of the ladies"
+		},
+		{
+			"Velvet Glove",
+			"Soft touch hard punch"
 		}
 	};
 
@@ -635,6 +643,14 @@ public class SpecialLangText : MonoBehaviour
 		{
 			"Мечник из Польши ",
 			" Шевелись Плотва!"
+		},
+		{
+			"Железная леди",
+			"Первая из леди"
+		},
+		{
+			"Бархатная перчатка",
+			"Мягкое касание тяжелый удар"
 		}
 	};
 }

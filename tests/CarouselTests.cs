@@ -91,7 +91,6 @@ public class CarouselTests
 
     [Theory]
     [InlineData(1, new[] { 0 })]
-    [InlineData(8, new[] { 2 })]
     [InlineData(10, new[] { 3 })]
     [InlineData(20, new[] { 4 })]
     [InlineData(25, new[] { 5 })]
@@ -100,6 +99,7 @@ public class CarouselTests
     [InlineData(45, new[] { 8 })]
     [InlineData(48, new[] { 2, 9 })]
     [InlineData(50, new[] { 12 })]
+    [InlineData(52, new[] { 2 })]
     public void EachUnlockMethodShowsItsButtons(int skin, int[] buttons)
     {
         Play.Fresh("MainMenu");
@@ -108,6 +108,7 @@ public class CarouselTests
 
         Assert.Equal(skin, Saver.baseSkinNum);
         Assert.Equal(new List<int>(buttons), ActiveButtons(selection));
+        Assert.Equal(selection.CharName.text, Play.Find<SpecialLangText>(3).GetComponent<UnityEngine.UI.Text>().text.Trim());
     }
 
     [Fact]
