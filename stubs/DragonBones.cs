@@ -15,8 +15,6 @@ namespace DragonBones
     /// </summary>
     public class UnityDragonBonesData : ScriptableObject
     {
-        public string dataName;
-
         public TextAsset dragonBonesJSONAsset;
 
         public TextureAtlas[] textureAtlas;
