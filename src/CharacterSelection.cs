@@ -197,9 +197,9 @@ public class CharacterSelection : MonoBehaviour, IBeginDragHandler, IDragHandler
             lastIndex = closestAvatarInt;
         }
 
-        // The arrows hide one slot before each end, not only at the ends.
-        Arrow_L.SetActive(closestAvatarInt > 1);
-        Arrow_R.SetActive(closestAvatarInt < Saver.charsCount - 2);
+        // Each arrow shows while another fighter lies in its direction.
+        Arrow_L.SetActive(closestAvatarInt > 0);
+        Arrow_R.SetActive(closestAvatarInt < Saver.charsCount - 1);
         
         // Snapping begins only once the drag ends and the scroll has slowed below the threshold;
         // the 0.2 lerp each frame eases it into place.

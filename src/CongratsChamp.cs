@@ -27,13 +27,14 @@ public class CongratsChamp : MonoBehaviour
             }
         }
 
-        // heroId 0 means no hero prize; otherwise the hero object keeps its current active state.
+        // heroId 0 means no hero prize; otherwise the hero object is shown with that hero.
         if (heroId == 0)
         {
             hero.SetActive(false);
         }
         else
         {
+            hero.SetActive(true);
             heroText.text = I2.Loc.LocalizationManager.GetTermTranslation("Characters/char" + heroId);
             heroSkin.sprite = AssetBundles_Manager.instance.avatarSelect.LoadAsset<Sprite>("Assets/InBundles/avatarSelect/avatar" + heroId + ".png");
         }

@@ -177,8 +177,10 @@ public class RouletteController : MonoBehaviour
         if (buttonX2 != null)
             buttonX2.SetActive(false);
 
-        // Slots are placed relative to the strip's origin, so it is reset before Create.
+        // Slots are placed relative to the strip's origin, so it is reset before Create; the tick
+        // sound in Update measures from lastStep, so it restarts there too.
         parent.anchoredPosition = Vector2.zero;
+        lastStep = parent.anchoredPosition;
 
         Create();
         panel.SetActive(true);
@@ -332,7 +334,8 @@ public class RouletteController : MonoBehaviour
     void ChosePointAnim()
     {
         button.SetActive(false);
-        buttonX2.SetActive(false);
+        if (buttonX2 != null)
+            buttonX2.SetActive(false);
         int index = length - 5;
 
         float endValue = index * distance;
@@ -361,7 +364,7 @@ public class RouletteController : MonoBehaviour
         else
         {
             string text = LocalizationManager.GetTermTranslation("Characters/char" + currentReward.num.ToString());
-            counter.DOText(text, 0.5f, true, ScrambleMode.All);
+            seq.Append(counter.DOText(text, 0.5f, true, ScrambleMode.All));
         }
         seq.AppendCallback(() =>
         {

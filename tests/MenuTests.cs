@@ -285,7 +285,10 @@ public class MenuTests
         Menu().ChampionGetReward();
 
         Assert.Equal(3, Saver.availableCup);
-        Assert.False(Play.Find<CongratsChamp>().hero.activeSelf);
+        CongratsChamp congrats = Play.Find<CongratsChamp>();
+        Assert.False(congrats.hero.activeSelf);
+        congrats.ShowCongrats(1, 2000, 20);
+        Assert.True(congrats.hero.activeSelf);
     }
 
     [Fact]

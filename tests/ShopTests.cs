@@ -150,6 +150,7 @@ public class ShopTests
         {
             coin.probability = 0;
         }
+        SceneKit.Set(roulette, "buttonX2", null);
         roulette.FreeLootBox();
         Play.Settle();
         Text counter = Play.Field<Text>(roulette, "counter");
