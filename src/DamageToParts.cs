@@ -44,7 +44,7 @@ public class DamageToParts : MonoBehaviour
 		// negative leaves the sprite unchanged.
 		if(HitCount > 0 && HitCount < 8 && DamageProgression.Count >= HitCount)
 		{
-			thisSR.sprite = DamageProgression[(int)HitCount-1];
+			thisSR.sprite = DamageProgression[HitCount-1];
 		}
 		else if(HitCount >= 8)
 		{
@@ -60,16 +60,16 @@ public class DamageToParts : MonoBehaviour
 		if(HitCount < DamageProgression.Count)
 		{
 			HitCount ++;
-			thisSR.sprite = DamageProgression[(int)HitCount-1];
+			thisSR.sprite = DamageProgression[HitCount-1];
 		}
 		
 		switch(thisPartType)
 		{
-		case PartType.Body: thisBoxer.BodyDamage = (int)HitCount; break;
-		case PartType.R_Eye: thisBoxer.R_EyeDamage = (int)HitCount; break;
-		case PartType.L_Eye: thisBoxer.L_EyeDamage = (int)HitCount; break;
-		case PartType.Mouth: thisBoxer.MouthDamage = (int)HitCount; break;
-		case PartType.Nose: thisBoxer.NoseDamage = (int)HitCount; break;
+		case PartType.Body: thisBoxer.BodyDamage = HitCount; break;
+		case PartType.R_Eye: thisBoxer.R_EyeDamage = HitCount; break;
+		case PartType.L_Eye: thisBoxer.L_EyeDamage = HitCount; break;
+		case PartType.Mouth: thisBoxer.MouthDamage = HitCount; break;
+		case PartType.Nose: thisBoxer.NoseDamage = HitCount; break;
 		}
 		
 		

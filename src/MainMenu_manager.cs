@@ -241,7 +241,7 @@ public class MainMenu_manager : MonoBehaviour
                     // picks both the cup to light and the reward index used by ChampionGetReward.
                     if (Saver.championCountKill >= Saver.championSetLeght)
                     {
-                        Firebase.Analytics.FirebaseAnalytics.LogEvent("Выиграл_Турнир", "Номер_турнира" , (int)Saver.championSetNum);
+                        Firebase.Analytics.FirebaseAnalytics.LogEvent("Выиграл_Турнир", "Номер_турнира" , Saver.championSetNum);
                         AppMetrica.Instance.ReportEvent("Выиграл_Турнир" + Saver.championSetNum.ToString());
                         AppsFlyer.trackRichEvent("Выиграл_Турнир" + Saver.championSetNum.ToString(), new Dictionary<string, string>());
                         Facebook.Unity.FB.LogAppEvent("Выиграл_Турнир" + Saver.championSetNum.ToString());
@@ -255,7 +255,7 @@ public class MainMenu_manager : MonoBehaviour
                         // array.
                         cups[Saver.championSetNum].GetComponent<UnityEngine.UI.Image>().color = Color.white;
 
-                        switch ((int)Saver.championSetNum)
+                        switch (Saver.championSetNum)
                         {
                             case 0:
                                 BattleStats.instance.UpdateAchievement(AchievementEnum.Champion1);
@@ -415,7 +415,7 @@ public class MainMenu_manager : MonoBehaviour
 
                 goldReward = 0;
             
-                switch ((int)Saver.DummiesDestroyed)
+                switch (Saver.DummiesDestroyed)
                 {
                     case 0:
                         goldReward = 0;
@@ -436,7 +436,7 @@ public class MainMenu_manager : MonoBehaviour
                         goldReward = 200;
                         break;
                     default:
-                        goldReward = 200 + (50 * ((int)Saver.DummiesDestroyed - 5));
+                        goldReward = 200 + (50 * (Saver.DummiesDestroyed - 5));
                         break;
                 }
 

@@ -108,7 +108,7 @@ public class ShopManager : MonoBehaviour
 	{
 		// Skin ids are treated as 1-based here, running from 1 to charsCount inclusive, for
 		// example 1 to 50 when charsCount is 50.
-		for (int i = 1; i < (int)Saver.charsCount + 1; i++)
+		for (int i = 1; i < Saver.charsCount + 1; i++)
 		{
 			// Skins that are already owned are skipped, so MakeAvailable is called only for
 			// missing ones.
@@ -215,7 +215,7 @@ public class ShopManager : MonoBehaviour
 		CharacterSelection.instance.AfterBuy();
 		GoogleCloudSavesHandler.instance.OpenAndSave();
 		// The counter is decremented only while positive, so it never goes below zero.
-		if ((int)Saver.AllSkippedAfterFight > 0)
+		if (Saver.AllSkippedAfterFight > 0)
 		{
 			Saver.AllSkippedAfterFight--;
 		}

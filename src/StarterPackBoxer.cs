@@ -36,9 +36,8 @@ public class StarterPackBoxer : MonoBehaviour
 		this.childMeshRenderers.Clear();
 		// Child renderers are collected once here; SetSkin later swaps their materials by the
 		// child object's name.
-		foreach (object obj in this.thisAnimator.transform)
+		foreach (Transform transform in this.thisAnimator.transform)
 		{
-			Transform transform = (Transform)obj;
 			this.childMeshRenderers.Add(transform.GetComponent<MeshRenderer>());
 			if (transform.name == "head")
 			{
