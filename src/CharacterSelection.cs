@@ -213,7 +213,7 @@ public class CharacterSelection : MonoBehaviour, IBeginDragHandler, IDragHandler
         // 0.98.
         if (currentAvatarScript.transform.localScale.x < 0.9980f)
         {
-            currentAvatarScript.transform.localScale = Vector3.Lerp(currentAvatarScript.transform.localScale, Vector3.one * 1, Time.deltaTime * 4);
+            currentAvatarScript.transform.localScale = Vector3.Lerp(currentAvatarScript.transform.localScale, Vector3.one, Time.deltaTime * 4);
             if (currentAvatarScript.transform.localScale.x > 0.98f)
             {
                 currentAvatarScript.BackPlate.gameObject.transform.localScale = Vector3.one;
@@ -404,9 +404,9 @@ public class CharacterSelection : MonoBehaviour, IBeginDragHandler, IDragHandler
     {
         if (AudioPlayer.Instance != null)
             AudioPlayer.Instance.PlayButtons();
-        // Unlock method 0 costs coins and needs enough money; other methods unlock here at no
+        // CreditsAndReal costs coins and needs enough money; other methods unlock here at no
         // cost.
-        if ((int) charData.allCharacters[currentAvatarScript.skinNo - 1].UnlockMethod == 0)
+        if (charData.allCharacters[currentAvatarScript.skinNo - 1].UnlockMethod == BuySkinMethod.CreditsAndReal)
         {
             if (Saver.money < charData.allCharacters[currentAvatarScript.skinNo - 1].CreditPrice)
                 return;
@@ -480,7 +480,7 @@ public class CharacterSelection : MonoBehaviour, IBeginDragHandler, IDragHandler
     {
         Image theImage = thisScript.BackPlate;
         int theSkinNo = thisScript.skinNo;
-        // Back plate: owned, paid purchase, coin unlock (method 0), or any other unlock method.
+        // Back plate: owned, paid purchase, coin unlock (CreditsAndReal), or any other unlock method.
         if (Saver.SkinIsAvailable(theSkinNo))
         {
             theImage.sprite = BackDrops[0];
@@ -489,7 +489,7 @@ public class CharacterSelection : MonoBehaviour, IBeginDragHandler, IDragHandler
         {
             theImage.sprite = BackDrops[1];
         }
-        else if ((int)charData.allCharacters[theSkinNo - 1].UnlockMethod == 0)
+        else if (charData.allCharacters[theSkinNo - 1].UnlockMethod == BuySkinMethod.CreditsAndReal)
         {
             theImage.sprite = BackDrops[2];
         }

@@ -45,7 +45,7 @@ public class StarterPackBoxer : MonoBehaviour
 			}
 		}
 		// Assumes a child named "head" exists; otherwise helmInstance stays null.
-		this.helmInstance.transform.localScale = new Vector3(1f, 1f, 1f);
+		this.helmInstance.transform.localScale = Vector3.one;
 		this.thisAnimator.animation.Play("dance" + this.danceNumber, 1);
 		this.SetSkin(this.skinNum);
 	}
