@@ -175,12 +175,12 @@ public class CharacterSelection : MonoBehaviour, IBeginDragHandler, IDragHandler
             previousAvatarScript = currentAvatarScript;
             currentAvatarScript = content.GetChild(closestAvatarInt).GetComponent<SelectorAvatar>();
 
-            int currentSkinNoo = currentAvatarScript.skinNo;
+            int currentSkinNo = currentAvatarScript.skinNo;
             
-            UpdateName(currentSkinNoo);
+            UpdateName(currentSkinNo);
             
-            SetButtons(currentSkinNoo);
-            MenuBoxerSkin.instance.SetSkin(currentSkinNoo);
+            SetButtons(currentSkinNo);
+            MenuBoxerSkin.instance.SetSkin(currentSkinNo);
             AudioPlayer.Instance.PlayPlayerSelection();
             // During a tournament the chosen fighter goes to championSkinNum so the normal default
             // fighter stays unchanged.
@@ -193,7 +193,7 @@ public class CharacterSelection : MonoBehaviour, IBeginDragHandler, IDragHandler
                 Saver.baseSkinNum = currentAvatarScript.skinNo;
             }
 
-            MainMenu_manager.instance.id_char = currentSkinNoo - 1;
+            MainMenu_manager.instance.id_char = currentSkinNo - 1;
             lastIndex = closestAvatarInt;
         }
 
@@ -396,8 +396,8 @@ public class CharacterSelection : MonoBehaviour, IBeginDragHandler, IDragHandler
 
     public void ShowNewSign(int skinNo)
     {
-        var rightAvatarScript = content.GetChild(Saver.GetSortingPositionForChar(skinNo)).GetComponent<SelectorAvatar>();
-        rightAvatarScript.NewSign.gameObject.SetActive(Saver.BoxerIsNew(skinNo));
+        var avatarScript = content.GetChild(Saver.GetSortingPositionForChar(skinNo)).GetComponent<SelectorAvatar>();
+        avatarScript.NewSign.gameObject.SetActive(Saver.BoxerIsNew(skinNo));
     }
 
     public void UnlockSkin()
@@ -416,8 +416,7 @@ public class CharacterSelection : MonoBehaviour, IBeginDragHandler, IDragHandler
         AppMetrica.Instance.ReportEvent("Открыл_персонажа_за_золото");
         AppsFlyer.trackRichEvent("Открыл_персонажа_за_золото", new Dictionary<string, string>());
         Facebook.Unity.FB.LogAppEvent("Открыл_персонажа_за_золото");
-        var toUnlock = currentAvatarScript.skinNo;
-        Saver.MakeAvailable(toUnlock, true);
+        Saver.MakeAvailable(currentAvatarScript.skinNo, true);
         AudioPlayer.Instance.PlayApplause();
         RebuildCharSelection();
     }

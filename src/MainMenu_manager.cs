@@ -676,9 +676,9 @@ public class MainMenu_manager : MonoBehaviour
     }
 
     /// <summary>
-    /// Toggles between RUS and ENG. The flag b stops the second check from switching straight back
-    /// after SetEng has rewritten the key. With no stored key, the choice falls back to the device
-    /// language.
+    /// Toggles between RUS and ENG. The flag switched stops the second check from switching
+    /// straight back after SetEng has rewritten the key. With no stored key, the choice falls back
+    /// to the device language.
     /// </summary>
     public void SwitchLanguage()
     {
@@ -687,18 +687,18 @@ public class MainMenu_manager : MonoBehaviour
         AppMetrica.Instance.ReportEvent("Сменил_язык_игры");
         AppsFlyer.trackRichEvent("Сменил_язык_игры", new Dictionary<string, string>());
         Facebook.Unity.FB.LogAppEvent("Сменил_язык_игры");
-        bool b = false;
+        bool switched = false;
         if (PlayerPrefs.HasKey("Language"))
         {
-            if (PlayerPrefs.GetString("Language") == "RUS" && (!b))
+            if (PlayerPrefs.GetString("Language") == "RUS" && (!switched))
             {
-                b = true;
+                switched = true;
                 SetEng();
             }
 
-            if (PlayerPrefs.GetString("Language") == "ENG" && (!b))
+            if (PlayerPrefs.GetString("Language") == "ENG" && (!switched))
             {
-                b = true;
+                switched = true;
                 SetRus();
             }
         }
@@ -869,9 +869,9 @@ public class MainMenu_manager : MonoBehaviour
         leftHand.DOAnchorPosX(0, handAnimTime);
         rightHand.DOAnchorPosX(0, handAnimTime);
 
-        Sequence sek = DOTween.Sequence();
-        sek.AppendInterval(handAnimTime);
-        sek.AppendCallback(() =>
+        Sequence seq = DOTween.Sequence();
+        seq.AppendInterval(handAnimTime);
+        seq.AppendCallback(() =>
         {
             switch (currentMode)
             {

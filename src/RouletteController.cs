@@ -270,47 +270,46 @@ public class RouletteController : MonoBehaviour
 
         }
 
-        RandomInfo tmp;
+        RandomInfo winner;
         if (lootBox)
         {
-            float a = 0;
+            float roll = 0;
             if(IsFreeSkinAvailable > 0)
-                a = UnityEngine.Random.Range(0f, 104.0f * 10.0f);
+                roll = UnityEngine.Random.Range(0f, 104.0f * 10.0f);
             else
-                a = UnityEngine.Random.Range(0f, 100.0f);
+                roll = UnityEngine.Random.Range(0f, 100.0f);
             // With no locked skins left, a coin is the only outcome.
-            if (a <= 40f || skinCount == 0)
+            if (roll <= 40f || skinCount == 0)
             {
-                tmp = WeightedRandomization.Choose(availableRandom.FindAll(el => el.type == PointType.Coin));
+                winner = WeightedRandomization.Choose(availableRandom.FindAll(el => el.type == PointType.Coin));
             }
             else
             {
-                tmp = WeightedRandomization.Choose(availableRandom.FindAll(el => el.type == PointType.Character));
+                winner = WeightedRandomization.Choose(availableRandom.FindAll(el => el.type == PointType.Character));
             }
         }
         else
         {
-            tmp = WeightedRandomization.Choose(availableRandom);
+            winner = WeightedRandomization.Choose(availableRandom);
         }
 
         // Swaps the first strip entry with the winner's type and num into the stopping slot, then
         // writes the winner there.
-        int indexOfTmp = finals.FindIndex((el) => el.num == tmp.num && el.type == tmp.type);
+        int indexOfWinner = finals.FindIndex((el) => el.num == winner.num && el.type == winner.type);
         // The strip needs more than five slots for this index to exist.
-        finals[indexOfTmp] = finals[length - 5];
-        finals[length - 5] = tmp;
-        currentReward = tmp;
+        finals[indexOfWinner] = finals[length - 5];
+        finals[length - 5] = winner;
+        currentReward = winner;
 
         for (int i = 0; i < circles; i++)
         {
-            int current = i;
-            RandomInfo r = finals[current];
+            RandomInfo r = finals[i];
             if (r.type == PointType.Coin)
             {
                 // Coin slots get the coin prefab as a child. Character slots reuse the back image
                 // with the avatar sprite. Every slot is `distance` apart.
                 GameObject instance0 = Instantiate(redBack, parent);
-                GameObject instance = Instantiate(r.prefab, instance0.transform);
+                Instantiate(r.prefab, instance0.transform);
                 instance0.GetComponent<RectTransform>().anchoredPosition = new Vector2(startValue4Circles, 0f);
                 startValue4Circles += distance;
             }
