@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The fight scene's jobs J15-J21, from the scene as it loads to what the player sees.
+/// The fight scene, from the scene as it loads to what the player sees.
 /// </summary>
 public class BattleTests
 {
@@ -48,7 +48,6 @@ public class BattleTests
         return SceneManager.GetActiveScene().name;
     }
 
-    // J15
     [Fact]
     public void FightersWearTheirSkinsAndTheirSidesDamage()
     {
@@ -66,7 +65,6 @@ public class BattleTests
         Assert.Same(Adds(BattleInfo.instance.EnemySkinAdds, 2, 40), right.Body_Damage.DamageProgression[7]);
     }
 
-    // J16
     [Fact]
     public void HitsMarkThePartAndAreWrittenToTheBoxer()
     {
@@ -85,7 +83,6 @@ public class BattleTests
         Assert.Equal(Boxer + "1/damage_19.png", Shown(eye).name);
     }
 
-    // J17
     [Fact]
     public void DefeatStopsBothFightersAndFreesTheLoser()
     {
@@ -112,7 +109,6 @@ public class BattleTests
         Assert.All(defeat.allRB, body => Assert.True(body.drag == 0 && body.angularDrag == 0));
     }
 
-    // J18
     [Fact]
     public void PausingFreezesTimeAndLeavingGoesBackToTheMenu()
     {
@@ -151,7 +147,6 @@ public class BattleTests
         Assert.Contains("  destroyed: Battle/FatalityAnimationController/FatalityAnimator/head/BloodEffect(Clone) (1.5", report);
     }
 
-    // J19
     [Fact]
     public void FatalityEffectsAppearOnTheirPartsInTimeAndGo()
     {
@@ -181,7 +176,6 @@ public class BattleTests
         Assert.True(kept == null);
     }
 
-    // J19
     [Fact]
     public void EachShakeMovesCameraAndBackgroundApartForItsDuration()
     {
@@ -210,7 +204,6 @@ public class BattleTests
         Assert.True(shaker.isUsed[1]);
     }
 
-    // J20
     [Fact]
     public void DummyHasOnePastelTintAndBreaksApart()
     {
@@ -232,7 +225,6 @@ public class BattleTests
         }
     }
 
-    // J21
     [Fact]
     public void SideMarkerStaysAWhileOnlyForTheHuman()
     {
