@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (no rendering, physics or sound): renderers, 2D bodies and
 // joints, particles and audio hold what they are told; nothing is drawn, simulated or heard.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -31,7 +30,6 @@ namespace UnityEngine
 
     public enum ForceMode2D
     {
-        Force,
         Impulse
     }
 
@@ -41,17 +39,14 @@ namespace UnityEngine
 
         public Vector2 velocity { get; set; }
 
-        public float mass { get; set; } = 1f;
-
         public float drag { get; set; }
 
         public float angularDrag { get; set; }
 
-        // No simulation: the force only changes the velocity.
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        // No simulation: the impulse only changes the velocity.
+        public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            float step = mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime;
-            velocity += force * (step / mass);
+            velocity += force;
         }
     }
 
@@ -82,14 +77,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        // Every clip it was told to play, in order.
-        public List<AudioClip> played = new List<AudioClip>();
-
         public AudioClip clip { get; set; }
 
-        public void Play() => played.Add(clip);
+        public void Play() { }
 
-        public void PlayOneShot(AudioClip clip) => played.Add(clip);
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class Animator : Behaviour
